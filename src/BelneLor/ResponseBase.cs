@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+namespace BelneLor {
+	[Serializable]
+	public class ResponseBase {
+		public int responseCode;
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class cPacketResCustomLog : cWebPacketResBase
+{
+    public cPacketResCustomLog()
+    {
+    }
+}
