@@ -14,7 +14,7 @@ public class cCharacterStateMachine : cStateMachine<cCharacter>
         _stateArray[(int)eCHARACTER_STATE.NONE] = new cCharacterState_None(inParent);
         _stateArray[(int)eCHARACTER_STATE.IDLE] = new cCharacterState_Idle(inParent);
         _stateArray[(int)eCHARACTER_STATE.RUN] = new cCharacterState_Run(inParent);
-        _stateArray[(int)eCHARACTER_STATE.BRARK] = new cCharacterState_Brake(inParent);
+        _stateArray[(int)eCHARACTER_STATE.BRAKE] = new cCharacterState_Brake(inParent);
         _stateArray[(int)eCHARACTER_STATE.DIE] = new cCharacterState_Die(inParent);
         _stateArray[(int)eCHARACTER_STATE.LEVEL_UP] = new cCharacterState_LevelUp(inParent);
     }

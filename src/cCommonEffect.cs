@@ -57,7 +57,7 @@ public class cCommonEffect : cEffectBase
     /// <summary>
     /// inPlayTime이 0인 경우 , 파티클 시스템의 재생시간만큼 재생 
     /// </summary>
-    public void Play( float inPlayTime, bool inIsLoop )
+    public void Play( float inPlayTime = 0, bool inIsLoop = true )
     {
         // Every child system restarts from time 0, so a reused effect plays from the beginning.
         for (int i = 0; i < _particleSystemArray.Length; ++i)

@@ -15,7 +15,7 @@ public class cMainStateMachine : cStateMachine<cMainManager>
         _stateArray[(int)eMAIN_STATE.LOGO] = new cMainState_Logo(inParent);
         _stateArray[(int)eMAIN_STATE.START_LOADING] = new cMainState_StartLoading(inParent);
         _stateArray[(int)eMAIN_STATE.LOBBY] = new cMainState_Lobby(inParent);
-        _stateArray[(int)eMAIN_STATE.IN_GAME] = new cMainState_InGame(inParent);
+        _stateArray[(int)eMAIN_STATE.INGAME] = new cMainState_InGame(inParent);
         _stateArray[(int)eMAIN_STATE.GAME_LOADING] = new cMainState_GameLoading(inParent);
     }
 }

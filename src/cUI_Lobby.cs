@@ -280,7 +280,7 @@ public class cUI_Lobby : cUIBase
     {
         // The last claim time is stored as a DateTime binary value; a stored 0 means the year 1,
         // so the first reward is ready at once.
-        long binaryTime = cUserInfo.UserInfoData.RewardTimeBinary;
+        long binaryTime = (long)cUserInfo.UserInfoData.RewardTimeBinary;
         System.DateTime prevRewardTime = System.DateTime.FromBinary(binaryTime);
         System.DateTime currentRewardTime = System.DateTime.Now;
         System.TimeSpan gapTime = currentRewardTime - prevRewardTime;

@@ -101,6 +101,13 @@ namespace BelneLor {
 			return NativeService.ShareInfo(title, message, imagePath);
 		}
 
+		/// <summary>
+		/// Takes the Java side's UnitySendMessage to this object and hands it on to the Android service.
+		/// </summary>
+		private void OnEvent(string msg) {
+			(NativeService as NativeService_Android).OnEvent(msg);
+		}
+
 		public int CheckNetworkState() {
 #if UNITY_ANDROID && !UNITY_EDITOR
 			return NativeService.CheckNetworkState();

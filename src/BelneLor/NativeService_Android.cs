@@ -29,7 +29,7 @@ namespace BelneLor {
 		/// A reply can be split over several calls; the first piece carries the header and the rest
 		/// are appended until the body reaches the announced length.
 		/// </summary>
-		private void OnEvent(string msg) {
+		public void OnEvent(string msg) {
 			// An empty buffer means no reply is in progress, so this piece must start with a
 			// header.
 			if (responseMessage.Length == 0) {

@@ -1,0 +1,46 @@
+// Stand-in for Unity Ads: always ready; each Show is counted (StandIn.Ads.ShownCount) and printed.
+namespace UnityEngine.Advertisements
+{
+    /// <summary>
+    /// Ads entry point.
+    /// </summary>
+    public static class Advertisement
+    {
+        public static void Initialize(string gameId, bool testMode = false)
+        {
+        }
+
+        public static bool IsReady(string placementId = null)
+        {
+            return true;
+        }
+
+        public static void Show()
+        {
+            Show(null);
+        }
+
+        public static void Show(string placementId)
+        {
+            StandIn.Ads.ShownCount++;
+            StandIn.Host.Print("[Ads] show " + (placementId ?? "default"));
+        }
+    }
+}
+
+namespace StandIn
+{
+    /// <summary>
+    /// Stand-in control of the ads service.
+    /// </summary>
+    public static class Ads
+    {
+        /// <summary>How many ads were shown since the last reset.</summary>
+        public static int ShownCount;
+
+        static Ads()
+        {
+            Host.Resetting += () => ShownCount = 0;
+        }
+    }
+}
