@@ -444,7 +444,7 @@ public class cObstacleManager : cSingleton<cObstacleManager>
 
 		// 다음 장애물을 배치할 데이터를 확인
 		_curObstacleIndex++;
-		if (_disposeIndex >= _lastDisposeIndex)
+		if (_disposeIndex > _lastDisposeIndex)
 		{
 			return true;
 		}

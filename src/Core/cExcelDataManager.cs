@@ -95,9 +95,6 @@ public static class cExcelDataManager
     {
         JsonMapper.RegisterImporter<long, double>(inValue => (double)inValue);
         JsonMapper.RegisterImporter<long, float>(inValue => (float)inValue);
-        JsonMapper.RegisterImporter<int, double>(inValue => (double)inValue);
-        JsonMapper.RegisterImporter<int, float>(inValue => (float)inValue);
-        JsonMapper.RegisterImporter<double, float>(inValue => (float)inValue);
     }
 
     #endregion
@@ -204,26 +201,17 @@ public static class cExcelDataManager
 
     #region Level
 
-    /// <summary>
-    /// Row of the level; a level missing from the table gives the highest row below it.
-    /// </summary>
     public static cLevelData GetLevelData(int inLevel)
     {
-        cLevelData levelData = null;
         for (int i = 0; i < _levelDataList.Count; ++i)
         {
             if (_levelDataList[i].level == inLevel)
             {
                 return _levelDataList[i];
             }
-
-            if (_levelDataList[i].level < inLevel && (levelData == null || levelData.level < _levelDataList[i].level))
-            {
-                levelData = _levelDataList[i];
-            }
         }
 
-        return levelData;
+        return null;
     }
 
     #endregion

@@ -21,11 +21,7 @@ public class cInputManager : cSingleton<cInputManager>
 
     public void LateUpdate()
     {
-#if UNITY_ANDROID && !UNITY_EDITOR
         UpdateTouch();
-#else
-        UpdateMouse();
-#endif
 
         if (Input.GetKeyDown(KeyCode.Escape))
         {
@@ -49,7 +45,6 @@ public class cInputManager : cSingleton<cInputManager>
 
     #region Private
 
-#if UNITY_ANDROID && !UNITY_EDITOR
     private void UpdateTouch()
     {
         int touchCount = Input.touchCount;
@@ -99,25 +94,6 @@ public class cInputManager : cSingleton<cInputManager>
     {
         return inPhase == TouchPhase.Ended || inPhase == TouchPhase.Canceled;
     }
-#else
-    private void UpdateMouse()
-    {
-        if (Input.GetMouseButtonDown(0))
-        {
-            if (OnTouchBegin != null)
-            {
-                OnTouchBegin(Input.mousePosition);
-            }
-        }
-        else if (Input.GetMouseButtonUp(0))
-        {
-            if (OnTouchEnd != null)
-            {
-                OnTouchEnd(Input.mousePosition);
-            }
-        }
-    }
-#endif
 
     #endregion
 }

@@ -37,21 +37,12 @@ public class cSaveDataManager : cSingleton<cSaveDataManager>
         {
             userInfoData = new cUserInfoData();
         }
-        // A file written with an empty list still gives the player the default character.
-        if (userInfoData.CharacterList == null || userInfoData.CharacterList.Count == 0)
-        {
-            userInfoData.CharacterList = new cUserInfoData().CharacterList;
-        }
         cUserInfo.UserInfoData = userInfoData;
 
         cObstacleInfoData obstacleInfoData = LoadFile<cObstacleInfoData>(_obstacleInfoFilePath);
         if (obstacleInfoData == null)
         {
             obstacleInfoData = new cObstacleInfoData();
-        }
-        if (obstacleInfoData.ObstacleDataList == null)
-        {
-            obstacleInfoData.ObstacleDataList = new cObstacleInfoData().ObstacleDataList;
         }
         cUserInfo.ObstacleInfoData = obstacleInfoData;
     }
