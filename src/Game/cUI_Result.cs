@@ -58,16 +58,7 @@ public class cUI_Result : cUIBase
 
     public void Click_Restart()
     {
-        AudioController.Play("SFX_UI_Button_Common");
-
-        if (_isBtnClick == false)
-        {
-            return;
-        }
-        _isBtnClick = false;
-
-        cUI_Loading loadingUI = cUIManager.Instance.CreateUI<cUI_Loading>(eUIKey.LOADING, "UI_Loading");
-        loadingUI.FadeIn(RestartFadeInCallback);
+        FadeInLoading(RestartFadeInCallback);
     }
 
     private void RestartFadeInCallback()
@@ -77,6 +68,14 @@ public class cUI_Result : cUIBase
 
     public void Click_Home()
     {
+        FadeInLoading(HomeFadeInCallback);
+    }
+
+    /// <summary>
+    /// Restart and Home both fade the loading UI in first; only the first click counts.
+    /// </summary>
+    private void FadeInLoading(System.Action inFadeInCallback)
+    {
         AudioController.Play("SFX_UI_Button_Common");
 
         if (_isBtnClick == false)
@@ -86,7 +85,7 @@ public class cUI_Result : cUIBase
         _isBtnClick = false;
 
         cUI_Loading loadingUI = cUIManager.Instance.CreateUI<cUI_Loading>(eUIKey.LOADING, "UI_Loading");
-        loadingUI.FadeIn(HomeFadeInCallback);
+        loadingUI.FadeIn(inFadeInCallback);
     }
 
     private void HomeFadeInCallback()
