@@ -19,6 +19,8 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Host.Log += Printed.Add;
+        // The play log goes to loopback, where nothing listens unless a test starts the server stand-in.
+        Settings.ServerMap = "https://game-server.example:10002=http://127.0.0.1:9";
     }
 
     public void Dispose()

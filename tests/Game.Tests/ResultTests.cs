@@ -12,19 +12,11 @@ using Xunit;
 public class ResultTests : GameTest, IDisposable
 {
     private const string GameServer = "https://game-server.example:10002";
-    private readonly string _savedMap = Settings.ServerMap;
     private Process _server;
-
-    public ResultTests()
-    {
-        // play logs go to loopback only; nothing listens here until StartServer
-        Settings.ServerMap = GameServer + "=http://127.0.0.1:" + FreePort();
-    }
 
     void IDisposable.Dispose()
     {
         if (_server != null) { _server.Kill(); _server.WaitForExit(); _server.Dispose(); }
-        Settings.ServerMap = _savedMap;
         Dispose();
     }
 
