@@ -101,9 +101,7 @@ namespace BelneLor {
 			return NativeService.ShareInfo(title, message, imagePath);
 		}
 
-		/// <summary>
-		/// Takes the Java side's UnitySendMessage to this object and hands it on to the Android service.
-		/// </summary>
+		// The Java side's UnitySendMessage to this object goes on to the Android service.
 		private void OnEvent(string msg) {
 			(NativeService as NativeService_Android).OnEvent(msg);
 		}

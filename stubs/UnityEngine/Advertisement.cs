@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads: always ready; each Show is counted (StandIn.Ads.ShownCount) and printed.
+// Stand-in for Unity Ads: each Show is counted (StandIn.Ads.ShownCount) and printed.
 namespace UnityEngine.Advertisements
 {
     /// <summary>
@@ -6,15 +6,6 @@ namespace UnityEngine.Advertisements
     /// </summary>
     public static class Advertisement
     {
-        public static void Initialize(string gameId, bool testMode = false)
-        {
-        }
-
-        public static bool IsReady(string placementId = null)
-        {
-            return true;
-        }
-
         public static void Show()
         {
             Show(null);

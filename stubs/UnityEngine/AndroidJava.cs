@@ -35,16 +35,6 @@ namespace UnityEngine
             return Convert<T>(Invoke(methodName, _target, args));
         }
 
-        public void CallStatic(string methodName, params object[] args)
-        {
-            Invoke(methodName, null, args);
-        }
-
-        public T CallStatic<T>(string methodName, params object[] args)
-        {
-            return Convert<T>(Invoke(methodName, null, args));
-        }
-
         public T GetStatic<T>(string fieldName)
         {
             const BindingFlags flags = BindingFlags.Public | BindingFlags.Static;

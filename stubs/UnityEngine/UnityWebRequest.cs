@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
@@ -23,9 +22,6 @@ namespace UnityEngine.Networking
             DataProcessingError
         }
 
-        public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbPOST = "POST";
-
         private static readonly HttpClient _client = new HttpClient();
         private readonly Dictionary<string, string> _headers = new Dictionary<string, string>();
         private volatile bool _isDone;
@@ -39,8 +35,6 @@ namespace UnityEngine.Networking
 
         public string url { get; set; }
         public string method { get; set; }
-        /// <summary>Seconds; 0 means no limit.</summary>
-        public int timeout { get; set; }
         public UploadHandler uploadHandler { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public bool isDone { get { return _isDone; } }
@@ -70,7 +64,6 @@ namespace UnityEngine.Networking
         {
             try
             {
-                using (CancellationTokenSource cancel = timeout > 0 ? new CancellationTokenSource(timeout * 1000) : new CancellationTokenSource())
                 using (HttpRequestMessage request = new HttpRequestMessage(new HttpMethod(method), inUrl))
                 {
                     string contentType = null;
@@ -90,9 +83,9 @@ namespace UnityEngine.Networking
                         request.Content = new ByteArrayContent(inBody);
                         request.Content.Headers.TryAddWithoutValidation("Content-Type", contentType ?? uploadHandler.contentType ?? "application/octet-stream");
                     }
-                    using (HttpResponseMessage response = await _client.SendAsync(request, cancel.Token))
+                    using (HttpResponseMessage response = await _client.SendAsync(request))
                     {
-                        byte[] data = await response.Content.ReadAsByteArrayAsync(cancel.Token);
+                        byte[] data = await response.Content.ReadAsByteArrayAsync();
                         responseCode = (long)response.StatusCode;
                         if (downloadHandler != null)
                         {
