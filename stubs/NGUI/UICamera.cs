@@ -6,8 +6,6 @@ using UnityEngine;
 /// </summary>
 public class UICamera : MonoBehaviour
 {
-    public static GameObject hoveredObject { get { return null; } }
-
     public static bool Raycast(Vector3 inPos)
     {
         return false;

@@ -1,11 +1,10 @@
-// Stand-in for NGUI's UIWidget: a UI element with a size in pixels (placeholders draw nothing).
+// Stand-in for NGUI's UIWidget: a UI element with a width in pixels (placeholders draw nothing).
 using UnityEngine;
 
 /// <summary>
-/// A sized UI element.
+/// A UI element with a width.
 /// </summary>
 public class UIWidget : MonoBehaviour
 {
     public int width = 100;
-    public int height = 100;
 }

@@ -30,8 +30,6 @@ namespace Toast.Gamebase
         {
             public class LaunchingInfo
             {
-                /// <summary>Launching status code; 200 means the game may start.</summary>
-                public int statusCode = 200;
             }
         }
     }

@@ -8,13 +8,8 @@ namespace UnityEngine.Advertisements
     {
         public static void Show()
         {
-            Show(null);
-        }
-
-        public static void Show(string placementId)
-        {
             StandIn.Ads.ShownCount++;
-            StandIn.Host.Print("[Ads] show " + (placementId ?? "default"));
+            StandIn.Host.Print("[Ads] show default");
         }
     }
 }

@@ -17,11 +17,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, false) { }
 
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) { AddComponent(t); }
-        }
-
         internal GameObject(string name, bool template)
         {
             this.name = name;
@@ -32,7 +27,6 @@ namespace UnityEngine
             if (!template) { Loop.Objects.Add(this); }
         }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return _transform; } }
         public string tag { get { return _tag; } set { _tag = value ?? "Untagged"; } }
         public bool CompareTag(string t) { return _tag == t; }
@@ -87,7 +81,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>() { return Collect<T>(false, false, false); }
         public Component[] GetComponents(Type type) { return Array.FindAll(Collect<Component>(false, false, false), c => type.IsInstanceOfType(c)); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { T[] a = Collect<T>(true, includeInactive, true); return a.Length > 0 ? a[0] : default(T); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return Collect<T>(true, includeInactive, false); }
@@ -119,7 +112,7 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, object value = null)
         {
             bool received = false;
             if (activeInHierarchy)
@@ -133,12 +126,10 @@ namespace UnityEngine
                     Loop.Invoke(c, m, m.GetParameters().Length == 0 ? null : new object[] { value });
                 }
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!received)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
         }
-
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
     }
 }

@@ -131,7 +131,7 @@ namespace UnityEngine
                 b._live = live;
                 Invoke(b, live ? Of(b.GetType()).OnEnable : Of(b.GetType()).OnDisable, null);
             }
-            if (!active) { StopCoroutines(b as MonoBehaviour, null); }
+            if (!active) { StopCoroutines(b as MonoBehaviour); }
         }
         #endregion
 
@@ -183,7 +183,7 @@ namespace UnityEngine
                 if (b._live) { b._live = false; Invoke(b, Of(b.GetType()).OnDisable, null); }
                 if (b._awoken) { Invoke(b, Of(b.GetType()).OnDestroy, null); }
                 RemoveRef(Behaviours, b);
-                StopCoroutines(b as MonoBehaviour, null);
+                StopCoroutines(b as MonoBehaviour);
             }
             Physics.Unregister(c);
             c._destroyed = true;
@@ -215,7 +215,7 @@ namespace UnityEngine
         #region Coroutines
         internal static Coroutine StartCoroutine(IEnumerator routine, MonoBehaviour owner)
         {
-            Coroutine c = new Coroutine { _owner = owner, _hasOwner = (object)owner != null, _root = routine };
+            Coroutine c = new Coroutine { _owner = owner, _hasOwner = (object)owner != null };
             if (routine == null) { c._done = true; return c; }
             if (c._hasOwner && (owner._destroyed || !owner._gameObject.activeInHierarchy))
             {
@@ -229,12 +229,12 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             if ((object)owner == null) { return; }
             foreach (Coroutine c in _coroutines)
             {
-                if (c._owner == (object)owner && (routine == null || c._root == routine)) { c.Stop(); }
+                if (c._owner == (object)owner) { c.Stop(); }
             }
         }
 

@@ -11,13 +11,10 @@ namespace UnityEngine
 {
     public static class Time
     {
-        private static float _deltaTime, _unscaledDeltaTime, _time, _unscaledTime;
+        private static float _deltaTime, _time;
 
         public static float deltaTime { get { return Loop.InFixed ? fixedDeltaTime : _deltaTime; } }
-        public static float unscaledDeltaTime { get { return _unscaledDeltaTime; } }
         public static float time { get { return _time; } }
-        public static float unscaledTime { get { return _unscaledTime; } }
-        public static float realtimeSinceStartup { get { return _unscaledTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get { return StandIn.Host.FrameCount; } }
@@ -25,15 +22,13 @@ namespace UnityEngine
         internal static void BeginFrame(float dt)
         {
             StandIn.Host.FrameCount++;
-            _unscaledDeltaTime = dt;
             _deltaTime = dt * timeScale;
             _time += _deltaTime;
-            _unscaledTime += dt;
         }
 
         internal static void Reset()
         {
-            _deltaTime = _unscaledDeltaTime = _time = _unscaledTime = 0f;
+            _deltaTime = _time = 0f;
             fixedDeltaTime = 0.02f;
             timeScale = 1f;
         }
@@ -42,9 +37,6 @@ namespace UnityEngine
     public static class Application
     {
         public static string version { get { return "1.0.0"; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static int targetFrameRate { get; set; }
 
         public static string persistentDataPath
         {
@@ -74,7 +66,6 @@ namespace UnityEngine
         private sealed class Store
         {
             public Dictionary<string, int> ints = new Dictionary<string, int>();
-            public Dictionary<string, float> floats = new Dictionary<string, float>();
             public Dictionary<string, string> strings = new Dictionary<string, string>();
         }
 
@@ -99,22 +90,15 @@ namespace UnityEngine
         internal static void Reset() { _store = null; }
 
         public static int GetInt(string key, int defaultValue = 0) { int v; return Data.ints.TryGetValue(key, out v) ? v : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { float v; return Data.floats.TryGetValue(key, out v) ? v : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { string v; return Data.strings.TryGetValue(key, out v) ? v : defaultValue; }
-        public static void SetInt(string key, int value) { DeleteKey(key, false); Data.ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { DeleteKey(key, false); Data.floats[key] = value; Save(); }
-        public static void SetString(string key, string value) { DeleteKey(key, false); Data.strings[key] = value; Save(); }
-        public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
-        public static void DeleteKey(string key) { DeleteKey(key, true); }
-        public static void DeleteAll() { _store = new Store(); Save(); }
+        public static void SetInt(string key, int value) { DeleteKey(key); Data.ints[key] = value; Save(); }
+        public static void SetString(string key, string value) { DeleteKey(key); Data.strings[key] = value; Save(); }
         public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Data, _options)); }
 
-        private static void DeleteKey(string key, bool save)
+        private static void DeleteKey(string key)
         {
             Data.ints.Remove(key);
-            Data.floats.Remove(key);
             Data.strings.Remove(key);
-            if (save) { Save(); }
         }
     }
 
@@ -129,35 +113,28 @@ namespace UnityEngine
                 return File.ReadAllText(file).Trim();
             }
         }
-
-        public static string deviceModel { get { return "StandIn"; } }
-        public static string operatingSystem { get { return "Android (stand-in)"; } }
     }
 
     public static class Debug
     {
-        public static void Log(object message) { StandIn.Host.Print(Convert.ToString(message)); }
         public static void LogWarning(object message) { StandIn.Host.Print("[Warning] " + message); }
         public static void LogError(object message) { StandIn.Host.Print("[Error] " + message); }
-        public static void LogException(Exception e) { StandIn.Host.ReportException(e); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
     }
 
     /// <summary>Fields only, as Unity's: public ones and [SerializeField] ones.</summary>
     public static class JsonUtility
     {
-        private static readonly JsonSerializerOptions _options = Make(false), _pretty = Make(true);
+        private static readonly JsonSerializerOptions _options = Make();
 
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-        public static string ToJson(object obj, bool prettyPrint) { return obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? _pretty : _options); }
+        public static string ToJson(object obj) { return obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), _options); }
         public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
         public static object FromJson(string json, Type type) { return string.IsNullOrEmpty(json) ? null : JsonSerializer.Deserialize(json, type, _options); }
 
-        private static JsonSerializerOptions Make(bool pretty)
+        private static JsonSerializerOptions Make()
         {
             DefaultJsonTypeInfoResolver resolver = new DefaultJsonTypeInfoResolver();
             resolver.Modifiers.Add(FieldsOnly);
-            return new JsonSerializerOptions { IncludeFields = true, WriteIndented = pretty, TypeInfoResolver = resolver };
+            return new JsonSerializerOptions { IncludeFields = true, TypeInfoResolver = resolver };
         }
 
         private static void FieldsOnly(JsonTypeInfo info)
@@ -191,8 +168,6 @@ namespace UnityEngine
     {
         public static int width { get { return 720; } }
         public static int height { get { return 1280; } }
-        public static float dpi { get { return 320f; } }
-        public static int sleepTimeout { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -203,21 +178,13 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class SpaceAttribute : Attribute
     {
-        public readonly float height;
-        public SpaceAttribute() { height = 8f; }
-        public SpaceAttribute(float height) { this.height = height; }
+        public SpaceAttribute(float height) { }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
-    {
+        public HeaderAttribute(string header) { }
     }
 }
 

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public class Object
     {
         internal bool _destroyed;
@@ -21,20 +19,15 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return o != null; }
         public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && _destroyed; }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
-        public int GetInstanceID() { return GetHashCode(); }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { if (obj != null) { Loop.QueueDestroy(obj, t); } }
-        public static void DestroyImmediate(Object obj) { if (obj != null) { Loop.DestroyNow(obj); } }
+        public static void Destroy(Object obj) { if (obj != null) { Loop.QueueDestroy(obj, 0f); } }
         public static void DontDestroyOnLoad(Object target) { }
 
         public static Object Instantiate(Object original) { return Instantiate(original, null); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
 
         public static Object Instantiate(Object original, Transform parent)
         {
@@ -69,19 +62,11 @@ namespace UnityEngine
         public GameObject gameObject { get { return _gameObject; } }
         public Transform transform { get { return _gameObject.transform; } }
         public override string name { get { return _gameObject.name; } set { _gameObject.name = value; } }
-        public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
         public bool CompareTag(string t) { return _gameObject.CompareTag(t); }
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            _gameObject.SendMessage(methodName, value, options);
-        }
-        public void SendMessage(string methodName, SendMessageOptions options) { _gameObject.SendMessage(methodName, null, options); }
     }
 
     public class Behaviour : Component
@@ -94,17 +79,12 @@ namespace UnityEngine
             get { return _enabled; }
             set { if (_enabled != value) { _enabled = value; Loop.Sync(this); } }
         }
-
-        public bool isActiveAndEnabled { get { return _enabled && _gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Loop.StartCoroutine(routine, this); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.Stop(); } }
-        public void StopCoroutine(IEnumerator routine) { Loop.StopCoroutines(this, routine); }
-        public void StopAllCoroutines() { Loop.StopCoroutines(this, null); }
-        public static void print(object message) { Debug.Log(message); }
+        public void StopAllCoroutines() { Loop.StopCoroutines(this); }
     }
 
     public class YieldInstruction
@@ -115,7 +95,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
-        internal IEnumerator _root;
         internal MonoBehaviour _owner;
         internal bool _hasOwner, _done;
         internal object _wait;
@@ -141,6 +120,5 @@ namespace UnityEngine
         protected internal bool _isDone;
 
         public virtual bool isDone { get { return _isDone; } protected internal set { _isDone = value; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 }

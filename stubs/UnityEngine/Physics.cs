@@ -4,34 +4,22 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public class Rigidbody : Component
     {
         private Vector3 _velocity;
         internal bool _sleeping;
 
         public Vector3 velocity { get { return _velocity; } set { _velocity = value; _sleeping = false; } }
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public float mass { get { return 1f; } set { } }
-        public bool useGravity { get; set; }
-        public bool isKinematic { get; set; }
         public void Sleep() { _sleeping = true; _velocity = Vector3.zero; }
-        public void WakeUp() { _sleeping = false; }
-        public bool IsSleeping() { return _sleeping; }
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        public void AddForce(Vector3 force)
         {
-            bool instant = mode == ForceMode.Impulse || mode == ForceMode.VelocityChange;
-            velocity = _velocity + force * (instant ? 1f : Time.fixedDeltaTime);
+            velocity = _velocity + force * Time.fixedDeltaTime;
         }
     }
 
     public class Collider : Component
     {
-        private bool _enabled = true;
-
-        public bool enabled { get { return _enabled; } set { _enabled = value; } }
         public bool isTrigger { get; set; }
 
         public Rigidbody attachedRigidbody
@@ -126,9 +114,9 @@ namespace UnityEngine
         {
             foreach (Rigidbody b in _bodies.ToArray())
             {
-                if (!b._destroyed && !b._sleeping && !b.isKinematic && b.gameObject.activeInHierarchy) { b.transform.position += b.velocity * dt; }
+                if (!b._destroyed && !b._sleeping && b.gameObject.activeInHierarchy) { b.transform.position += b.velocity * dt; }
             }
-            List<Collider> live = _colliders.FindAll(c => !c._destroyed && c.enabled && c.gameObject.activeInHierarchy);
+            List<Collider> live = _colliders.FindAll(IsLive);
             Rigidbody[] bodies = live.ConvertAll(c => c.attachedRigidbody).ToArray();
             Bounds[] bounds = live.ConvertAll(c => c.bounds).ToArray();
             HashSet<Pair> now = new HashSet<Pair>(new PairComparer());
@@ -156,7 +144,7 @@ namespace UnityEngine
             }
         }
 
-        private static bool IsLive(Collider c) { return !c._destroyed && c.enabled && c.gameObject.activeInHierarchy; }
+        private static bool IsLive(Collider c) { return !c._destroyed && c.gameObject.activeInHierarchy; }
 
         private static void Send(Pair pair, string message)
         {

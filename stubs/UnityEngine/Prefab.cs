@@ -1,5 +1,5 @@
 // Stand-in for Unity's Resources, TextAsset and prefab assets: placeholder prefabs are small JSON nodes
-// (see CONTRACT) built into object trees; serialized reference fields are filled as a scene would.
+// (see README) built into object trees; serialized reference fields are filled as a scene would.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,11 +11,8 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         private readonly byte[] _bytes;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { _bytes = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { _bytes = bytes; }
         public string text { get { return System.Text.Encoding.UTF8.GetString(_bytes); } }
-        public byte[] bytes { get { return _bytes; } }
         public override string ToString() { return text; }
     }
 
@@ -33,7 +30,6 @@ namespace UnityEngine
 
         internal static void Reset() { _cache.Clear(); _prefabs.Clear(); }
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
         public static Object Load(string path, Type type)
@@ -70,7 +66,6 @@ namespace UnityEngine
         }
 
         public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 
         public static ResourceRequest LoadAsync(string path, Type type)
         {
@@ -87,10 +82,9 @@ namespace UnityEngine
         internal sealed class Node
         {
             internal string Name, Tag;
-            internal bool Active = true;
             internal bool? Trigger;
             internal float? Radius;
-            internal float[] Size, Center, Position, Rotation, Scale;
+            internal float[] Size, Center, Position;
             internal readonly List<string> Components = new List<string>();
             internal readonly List<Clip> Clips = new List<Clip>();
             internal readonly List<Node> Children = new List<Node>();
@@ -118,14 +112,11 @@ namespace UnityEngine
                 {
                     case "name": n.Name = v.GetString(); break;
                     case "tag": n.Tag = v.GetString(); break;
-                    case "active": n.Active = v.GetBoolean(); break;
                     case "trigger": n.Trigger = v.GetBoolean(); break;
                     case "radius": n.Radius = v.GetSingle(); break;
                     case "size": n.Size = Floats(v); break;
                     case "center": n.Center = Floats(v); break;
                     case "position": n.Position = Floats(v); break;
-                    case "rotation": n.Rotation = Floats(v); break;
-                    case "scale": n.Scale = Floats(v); break;
                     case "components": foreach (JsonElement c in v.EnumerateArray()) { n.Components.Add(c.GetString()); } break;
                     case "children": foreach (JsonElement c in v.EnumerateArray()) { n.Children.Add(ParseNode(c)); } break;
                     case "clips":
@@ -177,12 +168,9 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(name, template);
             go._node = node;
-            go._activeSelf = node.Active;
             if (node.Tag != null) { go.tag = node.Tag; }
             if (parent != null) { go._transform.SetParent(parent, false); }
             if (node.Position != null) { go._transform.localPosition = V(node.Position); }
-            if (node.Rotation != null) { go._transform.localEulerAngles = V(node.Rotation); }
-            if (node.Scale != null) { go._transform.localScale = V(node.Scale); }
             foreach (string typeName in node.Components)
             {
                 Type type = Resolve(typeName);
@@ -267,7 +255,7 @@ namespace UnityEngine
             finally { Loop.Building--; }
         }
 
-        /// <summary>Fills a component's empty serialized reference fields (CONTRACT's rule).</summary>
+        /// <summary>Fills a component's empty serialized reference fields (the rule in README).</summary>
         private static void FillFields(Component c)
         {
             c._filled = true;

@@ -1,41 +1,21 @@
 // Stand-in for Unity's rendering and animation parts: Camera, Light, ParticleSystem, Animator (named clips with
 // an end event), textures (blank pixels; EncodeToPNG writes a real PNG). Nothing is drawn.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3 }
 
     public class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60f;
-        public float depth { get; set; }
         public RenderTexture targetTexture { get; set; }
         public void Render() { }
-
-        public static Camera main
-        {
-            get
-            {
-                Camera any = null;
-                foreach (Camera c in FindObjectsOfType<Camera>())
-                {
-                    if (!c.enabled) { continue; }
-                    if (c.CompareTag("MainCamera")) { return c; }
-                    any = any ?? c;
-                }
-                return any;
-            }
-        }
     }
 
     public class Light : Behaviour
     {
-        public float intensity { get; set; } = 1f;
-        public Color color { get; set; } = Color.white;
     }
 
     public class ParticleSystem : Behaviour
@@ -43,25 +23,19 @@ namespace UnityEngine
         private bool _playing;
 
         public float time { get; set; }
-        public bool isPlaying { get { return _playing; } }
         public MainModule main { get { return new MainModule(); } }
-        public void Play() { Play(true); }
-        public void Play(bool withChildren) { _playing = true; }
-        public void Stop() { Stop(true); }
-        public void Stop(bool withChildren) { _playing = false; }
-        public void Clear() { time = 0f; }
+        public void Play() { _playing = true; }
 
         private void Update()
         {
             if (!_playing) { return; }
             time += Time.deltaTime;
-            if (!main.loop && time >= main.duration + main.startLifetime.constantMax) { _playing = false; }
+            if (time >= main.duration + main.startLifetime.constantMax) { _playing = false; }
         }
 
         public struct MainModule
         {
             public float duration { get { return 1f; } }
-            public bool loop { get { return false; } }
             public MinMaxCurve startLifetime { get { return new MinMaxCurve(1f); } }
         }
 
@@ -69,7 +43,6 @@ namespace UnityEngine
         {
             private readonly float _value;
             public MinMaxCurve(float value) { _value = value; }
-            public float constant { get { return _value; } }
             public float constantMax { get { return _value; } }
         }
     }
@@ -103,15 +76,12 @@ namespace UnityEngine
         private bool _ended;
 
         public RuntimeAnimatorController runtimeAnimatorController { get { return _controller; } }
-        public float speed { get; set; } = 1f;
 
-        public void Play(string stateName) { Play(stateName, -1, 0f); }
-
-        public void Play(string stateName, int layer, float normalizedTime)
+        public void Play(string stateName)
         {
             _clip = _controller.Find(stateName);
             if (_clip == null) { Debug.LogWarning("Animator on " + name + ": state " + stateName + " could not be found"); }
-            _time = _clip == null ? 0f : normalizedTime * _clip.length;
+            _time = 0f;
             _ended = false;
         }
 
@@ -125,10 +95,10 @@ namespace UnityEngine
         private void Update()
         {
             if (_clip == null || _ended) { return; }
-            _time += Time.deltaTime * speed;
+            _time += Time.deltaTime;
             if (_time < _clip.length) { return; }
             _ended = true;
-            if (!string.IsNullOrEmpty(_clip._event)) { gameObject.SendMessage(_clip._event, null, SendMessageOptions.RequireReceiver); }
+            if (!string.IsNullOrEmpty(_clip._event)) { gameObject.SendMessage(_clip._event, null); }
         }
     }
 
@@ -142,15 +112,11 @@ namespace UnityEngine
     {
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
         public static RenderTexture active { get; set; }
-        public bool Create() { return true; }
-        public void Release() { }
     }
 
     public class Texture2D : Texture
     {
         private readonly byte[] _pixels;
-
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
 
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
@@ -159,8 +125,7 @@ namespace UnityEngine
             _pixels = new byte[width * height * 4];
         }
 
-        public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
+        public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
 
         /// <summary>The pixels as an RGBA PNG file (stored, blank).</summary>

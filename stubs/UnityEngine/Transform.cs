@@ -1,11 +1,10 @@
 // Stand-in for Unity's Transform: a node of the object tree with local position, rotation and scale;
 // world values go through the parent chain.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _parent;
         internal readonly List<Transform> _children = new List<Transform>();
@@ -17,7 +16,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
         public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
         public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
-        public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { _localRotation = Quaternion.Euler(value); } }
 
         public Vector3 position
         {
@@ -31,15 +29,10 @@ namespace UnityEngine
             set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Transform root { get { return _parent == null ? this : _parent.root; } }
         public int childCount { get { return _children.Count; } }
         public Transform GetChild(int index) { return _children[index]; }
-        public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
 
         public Transform parent
         {
@@ -59,8 +52,6 @@ namespace UnityEngine
             local = Quaternion.Inverse(_localRotation) * local;
             return new Vector3(Div(local.x, _localScale.x), Div(local.y, _localScale.y), Div(local.z, _localScale.z));
         }
-
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
         private static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
@@ -85,13 +76,6 @@ namespace UnityEngine
             Loop.Sync(_gameObject);
         }
 
-        public void SetAsLastSibling()
-        {
-            if (_parent != null) { Loop.RemoveRef(_parent._children, this); _parent._children.Add(this); }
-        }
-
-        public int GetSiblingIndex() { return _parent == null ? 0 : _parent._children.IndexOf(this); }
-
         public Transform Find(string n)
         {
             Transform t = this;
@@ -102,24 +86,5 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t._parent) { if (t == p) { return true; } }
-            return false;
-        }
-
-        public void Translate(Vector3 d) { position += rotation * d; }
-        public void Rotate(Vector3 euler) { _localRotation = _localRotation * Quaternion.Euler(euler); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-        public void LookAt(Vector3 target)
-        {
-            Vector3 d = (target - position).normalized;
-            if (d == Vector3.zero) { return; }
-            float yaw = (float)System.Math.Atan2(d.x, d.z) * Mathf.Rad2Deg;
-            float pitch = -(float)System.Math.Asin(d.y) * Mathf.Rad2Deg;
-            rotation = Quaternion.Euler(pitch, yaw, 0f);
-        }
-        public void LookAt(Transform target) { LookAt(target.position); }
     }
 }

@@ -18,8 +18,7 @@ namespace UnityEngine.Networking
             InProgress,
             Success,
             ConnectionError,
-            ProtocolError,
-            DataProcessingError
+            ProtocolError
         }
 
         private static readonly HttpClient _client = new HttpClient();
@@ -81,7 +80,7 @@ namespace UnityEngine.Networking
                     if (inBody != null)
                     {
                         request.Content = new ByteArrayContent(inBody);
-                        request.Content.Headers.TryAddWithoutValidation("Content-Type", contentType ?? uploadHandler.contentType ?? "application/octet-stream");
+                        request.Content.Headers.TryAddWithoutValidation("Content-Type", contentType ?? "application/octet-stream");
                     }
                     using (HttpResponseMessage response = await _client.SendAsync(request))
                     {
@@ -153,14 +152,9 @@ namespace UnityEngine.Networking
     /// <summary>
     /// Body of a request.
     /// </summary>
-    public abstract class UploadHandler : IDisposable
+    public abstract class UploadHandler
     {
         public byte[] data { get; protected set; }
-        public string contentType { get; set; }
-
-        public void Dispose()
-        {
-        }
     }
 
     /// <summary>
@@ -177,14 +171,10 @@ namespace UnityEngine.Networking
     /// <summary>
     /// Receiver of an answer's body.
     /// </summary>
-    public abstract class DownloadHandler : IDisposable
+    public abstract class DownloadHandler
     {
         public byte[] data { get; internal set; }
         public string text { get { return data != null ? Encoding.UTF8.GetString(data) : null; } }
-
-        public void Dispose()
-        {
-        }
     }
 
     /// <summary>
