@@ -30,7 +30,7 @@ public class cCommonEffect : cEffectBase
         {
             _particleSystemArray[i].time = 0 ;
             _particleSystemArray[i].Play();
-            if( _particlePlayTime < _particleSystemArray[i].main.duration)
+            if( _particlePlayTime < _particleSystemArray[i].main.startLifetime.constantMax)
             {
                 _particlePlayTime = _particleSystemArray[i].main.startLifetime.constantMax;
             }

@@ -106,9 +106,9 @@ public class cEffectManager : cSingleton<cEffectManager>
     private void LoadComplete(UnityEngine.Object inObject)
     {
         _loadCount++;
-        // The callback runs on the first completion whose count does not exceed the total, then it
-        // is cleared so it fires only once per Load.
-        if (_loadTotalCount >= _loadCount && _loadCompleteCallback != null)
+        // The callback runs when the finished count reaches the total, then it is cleared so it
+        // fires only once per Load.
+        if (_loadTotalCount == _loadCount && _loadCompleteCallback != null)
         {
             _loadCompleteCallback();
             _loadCompleteCallback = null;
@@ -167,7 +167,7 @@ public class cEffectManager : cSingleton<cEffectManager>
     {
         if (_effectList != null)
         {
-            for (int i = 0; i < _effectList.Count; i++)
+            for (int i = _effectList.Count - 1; i >= 0; i--)
             {
                 _effectList[i].OnUpdate();
             }

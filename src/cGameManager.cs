@@ -131,10 +131,12 @@ public class cGameManager : cSingleton<cGameManager>
         // The day is compared as a short date string in the device culture, so the stored value
         // must be written in the same format.
         string today = DateTime.Today.ToShortDateString();
-        // The first call ever stores only the date and does not change ToDayLevel.
+        // The first call ever stores the date and this run's level as today's best.
         if (string.IsNullOrEmpty(PlayerPrefs.GetString("TodayBestStage", string.Empty)))
         {
             PlayerPrefs.SetString("TodayBestStage", today);
+            cUserInfo.UserInfoData.ToDayLevel = inLevel;
+            cSingleton<cSaveDataManager>.Instance.SaveUserInfoDataFile();
         }
         else
         {

@@ -272,7 +272,7 @@ public class cObstacleManager : cSingleton<cObstacleManager>
 		}
 
 		// 위에서 뽑은 인덱스가 섞인 풀에서 랜덤으로 뽑아서 DisposeList에 넣어주기
-		ShuffleDisposeInfoList(maxLevel);
+		ShuffleDisposeInfoList(inLevel);
 	}
 
 	/// <summary>
@@ -550,11 +550,14 @@ public class cObstacleManager : cSingleton<cObstacleManager>
 	/// </summary>
 	private void ClearObstacleDisposeInfoList()
 	{
-		// Dispose infos go back to the pool before the list is cleared. The same objects also sit
-		// in the save's list, which is replaced only when a new layout is drawn.
+		// Dispose infos go back to the pool before the list is cleared, each only once: the same
+		// objects also sit in the save's list, which a replay of its level puts back in the list.
 		for (int i = 0; i < _disposeInfoList.Count; ++i)
 		{
-			_disposeInfoPool.Enqueue(_disposeInfoList[i]);
+			if (_disposeInfoPool.Contains(_disposeInfoList[i]) == false)
+			{
+				_disposeInfoPool.Enqueue(_disposeInfoList[i]);
+			}
 		}
 		_disposeInfoList.Clear();
 	}

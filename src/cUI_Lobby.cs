@@ -205,8 +205,7 @@ public class cUI_Lobby : cUIBase
 
     public void SetCharacterBuyBtn(bool inIsHaveCharacter, int inCharacterPrice)
     {
-        // Both buttons are turned off only here, so a buy slot turns on one button but never turns
-        // off the other.
+        // A buy slot shows one button by the coins and turns off the other.
         if (inIsHaveCharacter)
         {
             _buyCharacterOnBtnObject.SetActive(false);
@@ -217,10 +216,12 @@ public class cUI_Lobby : cUIBase
             if (cUserInfo.UserInfoData.Coin >= inCharacterPrice)
             {
                 _buyCharacterOnBtnObject.SetActive(true);
+                _buyCharacterOffBtnObject.SetActive(false);
             }
             else
             {
                 _buyCharacterOffBtnObject.SetActive(true);
+                _buyCharacterOnBtnObject.SetActive(false);
             }
         }
     }
@@ -353,8 +354,11 @@ public class cUI_Lobby : cUIBase
             return;
         }
 
-        // Throws if the centred item is the empty buy slot, which has no character data.
-        cUserInfo.UserInfoData.SelectCharacterID = _curCharacterItem.CharacterData.id;
+        // The empty buy slot has no character data, so the selected character stays as it was.
+        if (_curCharacterItem.IsCharacter())
+        {
+            cUserInfo.UserInfoData.SelectCharacterID = _curCharacterItem.CharacterData.id;
+        }
         cMainManager.Instance.ChangeState(eMAIN_STATE.GAME_LOADING, null);
     }
 

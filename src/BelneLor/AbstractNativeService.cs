@@ -22,11 +22,11 @@ namespace BelneLor {
 		}
 
 		/// <summary>
-		/// The key is the handler's ToString(), so two handlers with the same string share one slot
-		/// and the later one replaces the earlier.
+		/// Each registration gets a new key, so handlers waiting at the same time keep their own
+		/// slots.
 		/// </summary>
 		protected string RegisterCallback(EventHandler callback) {
-			string key = callback.ToString();
+			string key = Guid.NewGuid().ToString();
 			handlerMap[key] = callback;
 			return key;
 		}

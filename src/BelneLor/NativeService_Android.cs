@@ -70,32 +70,34 @@ namespace BelneLor {
 				}
 			}
 
-			// A method name that is not in Callbacks makes Enum.Parse throw here, and that throw
-			// is not caught.
-			Constants.Callbacks method = (Constants.Callbacks) Enum.Parse(typeof(Constants.Callbacks), responseMethod);
-			string responseMessageStr = responseMessage.ToString();
-			EventHandler handler;
-			if (handlerMap.TryGetValue(responseKey, out handler)) {
-				switch (method) {
-					case Constants.Callbacks.onGrantPermissions:
-						InvokeCallback<ResponseBase>(responseMessageStr, handler);
-						break;
-					case Constants.Callbacks.onGrantPermissionsFail:
-						InvokeCallback<ResponseBase>(responseMessageStr, handler);
-						break;
+			// A method name that is not in Callbacks makes Enum.Parse throw here, and a body that
+			// is not JSON makes the parse throw; the throw is not caught, but the reset still runs.
+			try {
+				Constants.Callbacks method = (Constants.Callbacks) Enum.Parse(typeof(Constants.Callbacks), responseMethod);
+				string responseMessageStr = responseMessage.ToString();
+				EventHandler handler;
+				if (handlerMap.TryGetValue(responseKey, out handler)) {
+					switch (method) {
+						case Constants.Callbacks.onGrantPermissions:
+							InvokeCallback<ResponseBase>(responseMessageStr, handler);
+							break;
+						case Constants.Callbacks.onGrantPermissionsFail:
+							InvokeCallback<ResponseBase>(responseMessageStr, handler);
+							break;
+					}
+
+					// Each handler fires at most once, because it is removed after dispatch.
+					handlerMap.Remove(responseKey);
 				}
-
-				// Each handler fires at most once, because it is removed after dispatch.
-				handlerMap.Remove(responseKey);
+				else {
+					// Unknown redirect
+				}
+			} finally {
+				// reset
+				responseMethod = responseKey = string.Empty;
+				// Clearing the buffer resets the state so the next call is read as a new header.
+				responseMessage.Length = responseMessageLength = 0;
 			}
-			else {
-				// Unknown redirect
-			}
-
-			// reset
-			responseMethod = responseKey = string.Empty;
-			// Clearing the buffer resets the state so the next call is read as a new header.
-			responseMessage.Length = responseMessageLength = 0;
 		}
 
 		//------------------------------------------------------------

@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Linq;
+using System.Reflection;
 using Xunit;
 
 public class BootTests : GameTest
@@ -26,5 +28,12 @@ public class BootTests : GameTest
         Assert.Equal(eMAIN_STATE.LOBBY, MainState);
         Assert.Empty(Analytics("1st_App Start"));
         Assert.Empty(Analytics("1st_InLobby"));
+
+        // The effect load reports back only once all nine effects are in.
+        cResourceManager.Destroy();
+        int loaded = 0;
+        cEffectManager.Instance.Load(() => loaded = ((IDictionary)typeof(cResourceManager).GetField("_resourceDic", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Count);
+        Run(0.1f);
+        Assert.Equal(9, loaded);
     }
 }

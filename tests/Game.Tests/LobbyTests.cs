@@ -72,6 +72,10 @@ public class LobbyTests : GameTest
         Assert.True(Shown("_buyCharacterOnBtnObject"));
         Assert.False(Shown("_buyCharacterOffBtnObject"));
         Assert.Equal("300", Labels(Lobby)["_buyOnPriceLabel"]);
+
+        // Start with the buy slot centred runs with the selected character.
+        Click(Lobby, "Click_Start");
+        Assert.Equal((eMAIN_STATE.INGAME, 1), (MainState, cUserInfo.UserInfoData.SelectCharacterID));
     }
 
     [Fact]

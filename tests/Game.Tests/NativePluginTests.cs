@@ -1,5 +1,8 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using BelneLor;
 using com.belnelor.library;
 using StandIn;
@@ -24,6 +27,13 @@ public class NativePluginTests : GameTest
     private static void Answer(string inPiece)
     {
         GameObject.Find(Constants.UNITY_OBJECT).SendMessage("OnEvent", inPiece);
+    }
+
+    // The key the one waiting handler was registered under, as the Java side receives it.
+    private static string Key(NativePluginProxy inProxy)
+    {
+        object service = typeof(NativePluginProxy).GetProperty("NativeService", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(inProxy);
+        return ((IDictionary)typeof(AbstractNativeService).GetField("handlerMap", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service)).Keys.Cast<string>().Single();
     }
 
     [Fact]
@@ -118,6 +128,13 @@ public class NativePluginTests : GameTest
         Run(Host.FrameTime);
         Assert.Equal(new[] { 0 }, codes);
         Assert.Equal(new[] { "android.permission.CAMERA", "android.permission.RECORD_AUDIO" }, MainFacade.Granted);
+
+        // Two requests before the first answer: each handler gets its own answer.
+        List<string> answered = new List<string>();
+        proxy.GrantRuntimePermissions(new List<Permission> { Permission.CAMERA }, new BelneLor.EventHandler(r => answered.Add("first")));
+        proxy.GrantRuntimePermissions(new List<Permission> { Permission.CAMERA }, new BelneLor.EventHandler(r => answered.Add("second")));
+        Run(Host.FrameTime);
+        Assert.Equal(new[] { "first", "second" }, answered);
     }
 
     [Fact]
@@ -127,7 +144,7 @@ public class NativePluginTests : GameTest
         List<int> codes = new List<int>();
         proxy.GrantRuntimePermissions(new List<Permission> { Permission.CAMERA }, new BelneLor.EventHandler(r => codes.Add(r.responseCode)));
 
-        Answer("onGrantPermissions:BelneLor.EventHandler:18:{\"re");
+        Answer("onGrantPermissions:" + Key(proxy) + ":18:{\"re");
         Answer("sponseCo");
         Assert.Empty(codes);
         Answer("de\":7}");
@@ -145,9 +162,17 @@ public class NativePluginTests : GameTest
         List<int> codes = new List<int>();
         proxy.GrantRuntimePermissions(new List<Permission> { Permission.CAMERA }, new BelneLor.EventHandler(r => codes.Add(r.responseCode)));
 
+        string key = Key(proxy);
         Answer("garbage");
-        Answer("onGrantPermissions:BelneLor.EventHandler");
-        Answer("onGrantPermissions:BelneLor.EventHandler:x:{}");
+        Answer("onGrantPermissions:" + key);
+        Answer("onGrantPermissions:" + key + ":x:{}");
+        Assert.Empty(codes);
+
+        // An unknown method name or a body that is not JSON throws, and the next answer is still read.
+        Answer("onUnknown:" + key + ":2:{}");
+        Answer("onGrantPermissions:" + key + ":3:{x}");
+        Assert.Equal(2, Host.Exceptions.Count);
+        Host.Exceptions.Clear();
         Assert.Empty(codes);
 
         Run(Host.FrameTime);

@@ -179,7 +179,7 @@ public class ResultTests : GameTest, IDisposable
         Start();
         Click(Ui<cUI_Lobby>(eUIKey.LOBBY), "Click_Ranking"); // signs in
         cGameManager game = cGameManager.Instance;
-        game.SetBestLevel(1); // the first call only stores the day
+        game.SetBestLevel(1); // the first call stores the day and today's level
         Assert.Equal(DateTime.Today.ToShortDateString(), PlayerPrefs.GetString("TodayBestStage"));
         game.SetBestLevel(3);
         game.SetBestLevel(2);

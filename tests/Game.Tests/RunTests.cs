@@ -248,6 +248,15 @@ public class RunTests : GameTest
         Start();
         StartRun();
         Assert.Equal(layout, groups());
+
+        // Replays hand the saved dispose infos back to the pool once, so no later layout holds one twice.
+        List<cObstacleDisposeInfo> drawn = cUserInfo.ObstacleInfoData.ObstacleDataList;
+        for (int i = 0; i < 60; i++)
+        {
+            cObstacleManager.Instance.Clear();
+            cObstacleManager.Instance.ResetObstacleGroup(i < 30 ? 1 : i - 28, Vector3.zero);
+            Assert.Equal(drawn.Count, drawn.Distinct().Count());
+        }
     }
 
     [Fact]
